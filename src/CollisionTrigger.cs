@@ -1,0 +1,84 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Starts a ride once: parents the player to the animated object, plays the animation, and frees
+/// the player after duration.
+/// </summary>
+public class CollisionTrigger : MonoBehaviour {
+
+    public float duration;
+    public int destination;
+    public string animName;
+    public GameObject tripod;
+    bool once;
+    bool playerOutside;
+    
+    void Start()
+    {
+       
+        once = true;
+        // -1 puts the animator in its idle state until the player enters.
+        this.gameObject.transform.parent.gameObject.GetComponent<Animator>().SetInteger(animName, -1);
+    }
+    
+    void Update()
+    {
+        
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        // Any collider entering marks the player as inside, not only the tripod.
+        playerOutside = false;
+        if (other.gameObject == tripod && once)
+        {
+            // Parenting makes the player travel with the animated object during the ride.
+            tripod.transform.SetParent(this.gameObject.transform.parent);
+            tripod.transform.SetAsFirstSibling();
+            this.gameObject.transform.parent.gameObject.GetComponent<Animator>().SetInteger(animName, destination);
+            once = false;
+            
+            if( this.gameObject.GetComponent<AudioSource>() != null && GameState.IsSoundOn)
+            {
+                this.gameObject.GetComponent<AudioSource>().Play();
+            }
+
+            StartCoroutine( OnJourneyStart() );  
+        }
+        
+    }
+
+    IEnumerator OnJourneyStart()
+    {
+        WaitForSeconds newWait = new WaitForSeconds(duration);
+        yield return newWait;
+        tripod.transform.SetParent(null);
+
+        if (this.gameObject.GetComponent<AudioSource>() != null)
+        {
+            this.gameObject.GetComponent<AudioSource>().Stop();
+        }
+    }
+    
+    /// <summary>
+    /// Resets the ride for reuse 20 seconds after an exit, but only if nothing has entered since.
+    /// </summary>
+    IEnumerator OnJourneyComplete()
+    {
+        WaitForSeconds newWait = new WaitForSeconds(20);
+        yield return newWait;
+        if (playerOutside)
+        {
+            this.gameObject.transform.parent.gameObject.GetComponent<Animator>().SetInteger(animName, -1);
+            once = true;
+            
+        }
+    }
+    
+    void OnTriggerExit(Collider other)
+    {
+        playerOutside = true;
+        StartCoroutine(OnJourneyComplete());
+    }
+}
