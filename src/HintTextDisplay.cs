@@ -5,7 +5,7 @@ using UnityEngine;
 public class HintTextDisplay : MonoBehaviour
 {
     public TextMesh textBox;
-    string[] hinttext;
+    public string[] hinttext;
 
     // Use this for initialization
     void Start()

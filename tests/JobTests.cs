@@ -72,6 +72,22 @@ public class JobTests : SceneTest
     }
 
     [Fact]
+    public void J04_hints_show_at_random_again_and_again()
+    {
+        GameObject board = Root("hints");
+        HintTextDisplay hints = board.AddComponent<HintTextDisplay>();
+        hints.textBox = board.AddComponent<TextMesh>();
+        hints.hinttext = new[] { "Look down to stop", "Look at a marker", "Santa flies at night" };
+        board.SetActive(true);
+
+        hints.TextPopup();
+        Assert.Contains(hints.textBox.text, hints.hinttext);
+        hints.textBox.text = null;
+        Engine.Run(200);
+        Assert.Contains(hints.textBox.text, hints.hinttext);
+    }
+
+    [Fact]
     public void J05_only_markers_near_the_tripod_meet_the_look_ray()
     {
         VRRaycastWalk walk = Tripod();
