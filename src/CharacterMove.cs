@@ -31,8 +31,7 @@ public class CharacterMove : MonoBehaviour
         follow.transform.position = Vector3.Lerp(WaypointsManager.Waypoints[StartIndex].position,
                                                  WaypointsManager.Waypoints[StartIndex+1].position, 0.1f);
 
-        // The route always begins at waypoint 0, whatever StartIndex is.
-        StartCoroutine(MoveRountine(0));
+        StartCoroutine(MoveRountine(StartIndex));
     }
 
     IEnumerator MoveRountine(int currentIndex)

@@ -326,6 +326,34 @@ public class JobTests : SceneTest
     }
 
     [Fact]
+    public void J13_a_walker_goes_on_round_its_route_from_its_start_index()
+    {
+        GameObject route = Root("route");
+        WaypointsManager waypoints = route.AddComponent<WaypointsManager>();
+        waypoints.Waypoints = new List<Transform>();
+        foreach (Vector3 corner in new[] { new Vector3(0, 0, 0), new Vector3(10, 0, 0), new Vector3(10, 0, 10), new Vector3(0, 0, 10) })
+            waypoints.Waypoints.Add(Child(route, "waypoint", corner.x, corner.y, corner.z).transform);
+        GameObject walker = Root("walker");
+        CharacterMove move = walker.AddComponent<CharacterMove>();
+        move.WaypointsManager = waypoints;
+        move.StartIndex = 2;
+        move.follow = Root("leader");
+        route.SetActive(true);
+        walker.SetActive(true);
+
+        List<int> reached = new List<int> { 2 };
+        for (int frame = 0; frame < 1000; frame++)
+        {
+            Engine.Run(0.02f);
+            Vector3 ahead = move.follow.transform.position - walker.transform.position;
+            Assert.True(Vector3.Distance(walker.transform.rotation * Vector3.forward, ahead * (1 / ahead.magnitude)) < 0.01f);
+            int near = waypoints.Waypoints.FindIndex(w => Vector3.Distance(w.position, walker.transform.position) < 1);
+            if (near >= 0 && near != reached[reached.Count - 1]) reached.Add(near);
+        }
+        Assert.Equal(new[] { 2, 3, 0, 1, 2 }, reached);
+    }
+
+    [Fact]
     public void J14_a_banner_is_shown_when_it_loads_and_obeys_the_buttons()
     {
         GoogleMobileAdsManager ads = AdsManager();
