@@ -76,6 +76,8 @@ namespace UnityEngine
                 if (routines.Contains(r) && r.Ready(endOfFrame)) Step(r);
         }
 
+        internal static void StopRoutines(Component owner) => routines.RemoveAll(r => ReferenceEquals(r.owner, owner));
+
         internal static void Step(Routine r)
         {
             r.frame = Time.frameCount;

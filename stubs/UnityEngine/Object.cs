@@ -32,7 +32,7 @@ namespace UnityEngine
             }
             else if (target is Component c)
             {
-                Engine.routines.RemoveAll(r => ReferenceEquals(r.owner, c));
+                Engine.StopRoutines(c);
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
@@ -149,7 +149,7 @@ namespace UnityEngine
         internal void Deactivate()
         {
             if (enabled) Send("OnDisable");
-            Engine.routines.RemoveAll(r => ReferenceEquals(r.owner, this));
+            Engine.StopRoutines(this);
         }
 
         public void StartCoroutine(IEnumerator routine)

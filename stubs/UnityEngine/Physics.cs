@@ -27,16 +27,12 @@ namespace UnityEngine
             float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
             for (int axis = 0; axis < 3; axis++)
             {
-                float o = axis == 0 ? origin.x : axis == 1 ? origin.y : origin.z;
-                float d = axis == 0 ? direction.x : axis == 1 ? direction.y : direction.z;
-                float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
-                float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
-                if (d == 0)
+                if (direction[axis] == 0)
                 {
-                    if (o < lo || o > hi) return -1;
+                    if (origin[axis] < min[axis] || origin[axis] > max[axis]) return -1;
                     continue;
                 }
-                float t1 = (lo - o) / d, t2 = (hi - o) / d;
+                float t1 = (min[axis] - origin[axis]) / direction[axis], t2 = (max[axis] - origin[axis]) / direction[axis];
                 enter = MathF.Max(enter, MathF.Min(t1, t2));
                 exit = MathF.Min(exit, MathF.Max(t1, t2));
             }
