@@ -42,7 +42,7 @@ namespace UnityEngine
         }
 
         internal static List<T> Live<T>() where T : Component =>
-            objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(IsLive).ToList();
+            objects.SelectMany(g => g.components.OfType<T>()).Where(IsLive).ToList();
 
         static bool IsLive(Component c) => !c.destroyed && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
 
@@ -58,8 +58,9 @@ namespace UnityEngine
 
         static void Triggers()
         {
+            List<BoxCollider> boxes = Live<BoxCollider>().Where(b => b.isTrigger).ToList();
             foreach (CharacterController controller in Live<CharacterController>())
-                foreach (BoxCollider box in Live<BoxCollider>().Where(b => b.isTrigger))
+                foreach (BoxCollider box in boxes)
                 {
                     bool inside = box.Contains(controller.transform.position);
                     if (inside == touching.Contains((controller, box))) continue;

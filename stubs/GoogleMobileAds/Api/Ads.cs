@@ -45,10 +45,12 @@ namespace GoogleMobileAds.Api
             else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad unit id" });
         }
 
+        protected void Log(string what) => Debug.Log(GetType().Name + " " + adUnitId + " " + what);
+
         protected void Unload(string what)
         {
             loaded = false;
-            Debug.Log(GetType().Name + " " + adUnitId + " " + what);
+            Log(what);
         }
 
         protected void Open() => OnAdOpening?.Invoke(this, EventArgs.Empty);
@@ -58,8 +60,8 @@ namespace GoogleMobileAds.Api
     public class BannerView : Ad
     {
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) : base(adUnitId) { }
-        public void Show() => Debug.Log("BannerView " + adUnitId + " shown");
-        public void Hide() => Debug.Log("BannerView " + adUnitId + " hidden");
+        public void Show() => Log("shown");
+        public void Hide() => Log("hidden");
     }
 
     public class InterstitialAd : Ad
