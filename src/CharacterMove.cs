@@ -26,10 +26,9 @@ public class CharacterMove : MonoBehaviour
     {
         transform.position = WaypointsManager.Waypoints[StartIndex].position;
 
-        // Puts the leader 10% of the way toward the next waypoint; StartIndex must be below the
-        // last index or this lookup fails.
+        // Puts the leader 10% of the way toward the next waypoint, wrapping to 0 after the last.
         follow.transform.position = Vector3.Lerp(WaypointsManager.Waypoints[StartIndex].position,
-                                                 WaypointsManager.Waypoints[StartIndex+1].position, 0.1f);
+                                                 WaypointsManager.Waypoints[(StartIndex+1) % WaypointsManager.Waypoints.Count].position, 0.1f);
 
         StartCoroutine(MoveRountine(StartIndex));
     }

@@ -29,8 +29,8 @@ public class CollisionTrigger : MonoBehaviour {
 
     void OnTriggerEnter(Collider other)
     {
-        // Any collider entering marks the player as inside, not only the tripod.
-        playerOutside = false;
+        if (other.gameObject == tripod)
+            playerOutside = false;
         if (other.gameObject == tripod && once)
         {
             // Parenting makes the player travel with the animated object during the ride.
@@ -62,7 +62,7 @@ public class CollisionTrigger : MonoBehaviour {
     }
     
     /// <summary>
-    /// Resets the ride for reuse 20 seconds after an exit, but only if nothing has entered since.
+    /// Resets the ride for reuse 20 seconds after the player leaves, but only if it has not come back since.
     /// </summary>
     IEnumerator OnJourneyComplete()
     {
@@ -78,7 +78,8 @@ public class CollisionTrigger : MonoBehaviour {
     
     void OnTriggerExit(Collider other)
     {
-        playerOutside = true;
+        if (other.gameObject == tripod)
+            playerOutside = true;
         StartCoroutine(OnJourneyComplete());
     }
 }

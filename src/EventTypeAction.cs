@@ -54,8 +54,10 @@ public class EventTypeAction : MonoBehaviour {
             yield return newWait;
         }
 
-        // Runs even when isAnimPresent is false, so an Animator must still be attached.
-        this.gameObject.transform.GetComponent<Animator>().SetInteger(animName, -1);
+        if (isAnimPresent)
+        {
+            this.gameObject.transform.GetComponent<Animator>().SetInteger(animName, -1);
+        }
         thisMarker.SetActive(true);
 
         yield return newWait;

@@ -79,7 +79,10 @@ public class EventTypeTutorial : MonoBehaviour
             yield return newWait;
         }
         
-        this.gameObject.transform.GetComponent<Animator>().SetInteger(animName, -1);
+        if (isAnimPresent)
+        {
+            this.gameObject.transform.GetComponent<Animator>().SetInteger(animName, -1);
+        }
         thisMarker.SetActive(true);
         
         yield return newWait;

@@ -27,6 +27,7 @@ public class GoogleMobileAdsManager : MonoBehaviour
 
     private bool rewardBasedEventHandlersSet = false;
     private bool showRewardedVideoWhenLoaded = false;
+    private bool bannerHidden = false;
 
     private Action<InterstitialEvent> interstitialCallback;
     private Action<RewardedVideoEvent> rewardedVideoCallback;
@@ -51,8 +52,11 @@ public class GoogleMobileAdsManager : MonoBehaviour
     //creates a banner and request a new ad for it
     public void RequestBanner()
     {
-        // The Android ad unit IDs are used on every platform; the iOS fields are never read.
+#if UNITY_IOS
+        string adUnitId = IOSBannerAdUnitID;
+#else
         string adUnitId = AndroidBannerAdUnitID;
+#endif
 
         // Each call creates a new banner view without destroying the previous one.
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
@@ -68,6 +72,7 @@ public class GoogleMobileAdsManager : MonoBehaviour
     //Shows banner ad if not null, else request a new one before showing
     public void ShowBanner()
     {
+        bannerHidden = false;
         if (bannerView != null)
         {
             bannerView.Show();
@@ -85,6 +90,7 @@ public class GoogleMobileAdsManager : MonoBehaviour
     //Hides banner ad if not null
     public void HideBanner()
     {
+        bannerHidden = true;
         if (bannerView != null)
             bannerView.Hide();
     }
@@ -93,9 +99,10 @@ public class GoogleMobileAdsManager : MonoBehaviour
     //Destroys the banner ad
     public void DestroyBanner()
     {
-        // bannerView stays set after Destroy, so a later ShowBanner calls Show on the destroyed
-        // view.
-        bannerView.Destroy();
+        // Clearing bannerView makes a later ShowBanner request a new banner.
+        if (bannerView != null)
+            bannerView.Destroy();
+        bannerView = null;
     }
 
     private void OnBannerAdFailedToLoad(object sender, AdFailedToLoadEventArgs e)
@@ -106,15 +113,20 @@ public class GoogleMobileAdsManager : MonoBehaviour
     private void OnBannerAdLoaded(object sender, EventArgs e)
     {
         Debug.Log("Banner Loaded");
-        // Shows the banner as soon as it loads, even if HideBanner was called earlier.
-        bannerView.Show();
+        // Shows the banner as soon as it loads, unless HideBanner was called since the last show.
+        if (!bannerHidden)
+            bannerView.Show();
     }
     #endregion
 
     #region InterstitialAds
     public void RequestInterstitial()
     {
+#if UNITY_IOS
+        string adUnitId = IOSInterstitialAdUnitID;
+#else
         string adUnitId = AndroidInterstitialAdUnitID;
+#endif
 
         // Creates a new interstitial per request, with its handlers attached to that instance
         // only.
@@ -195,7 +207,11 @@ public class GoogleMobileAdsManager : MonoBehaviour
     #region RewardedAds
     public void RequestRewardBasedVideoAd()
     {
+#if UNITY_IOS
+        string adUnitId = IOSRewardedVideoAdUnitID;
+#else
         string adUnitId = AndroidRewardedVideoAdUnitID;
+#endif
 
         // The rewarded video object is shared by the library, so handlers are attached only once.
         rewardBasedVideo = RewardBasedVideoAd.Instance;
@@ -240,6 +256,9 @@ public class GoogleMobileAdsManager : MonoBehaviour
         }
         else
         {
+            // Nothing is left to show, so a later preload must not pop up.
+            showRewardedVideoWhenLoaded = false;
+
             if (rewardedVideoCallback != null)
             {
                 rewardedVideoCallback(RewardedVideoEvent.FAILED);

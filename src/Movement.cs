@@ -51,8 +51,7 @@ public class Movement : MonoBehaviour {
         int triggerTime = 4;
         RaycastHit hit;
 
-        // The loop only yields when the hit object is unchanged, so a ray that misses or keeps
-        // switching targets spins within one frame.
+        // Checks once a second, whether the ray misses, keeps its target or switches to another.
         while (triggerTime >= 0)
         {
             if (Physics.Raycast(tripod.transform.position, Vector3.forward, out hit))
@@ -60,7 +59,6 @@ public class Movement : MonoBehaviour {
                 if (this.prevObject == hit.transform.gameObject)
                 {
                     triggerTime--;
-                    yield return wait;
                 }
                 else
                 {
@@ -71,6 +69,7 @@ public class Movement : MonoBehaviour {
                 }
 
             }
+            yield return wait;
         }
 
         // The loop exits only with triggerTime at -1, so this condition always holds once reached.

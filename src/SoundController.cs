@@ -37,13 +37,17 @@ public class SoundController : MonoBehaviour {
 
     /// <summary>
     /// Reads the already changed setting; pausing keeps the playback position for resuming. If
-    /// music was off at start, UnPause does not begin playback.
+    /// music was off at start, nothing is paused, so playback begins.
     /// </summary>
     public void ToggleMusicSettings()
     {
         if (GameState.IsMusicOn)
         {
             this.gameObject.GetComponent<AudioSource>().UnPause();
+            if (!this.gameObject.GetComponent<AudioSource>().isPlaying)
+            {
+                this.gameObject.GetComponent<AudioSource>().Play();
+            }
         }
         else
         {

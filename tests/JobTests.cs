@@ -55,20 +55,25 @@ public class JobTests : SceneTest
     [Fact]
     public void J03_music_plays_at_start_and_the_toggle_pauses_and_resumes_it()
     {
-        State();
-        GameObject music = Root("music");
-        AudioSource source = music.AddComponent<AudioSource>();
-        SoundController controller = music.AddComponent<SoundController>();
-        music.SetActive(true);
-        Engine.Run(0.02f);
-        Assert.True(source.isPlaying);
+        foreach (bool onAtStart in new[] { true, false })
+        {
+            Engine.Clear();
+            State();
+            GameState.IsMusicOn = onAtStart;
+            GameObject music = Root("music");
+            AudioSource source = music.AddComponent<AudioSource>();
+            SoundController controller = music.AddComponent<SoundController>();
+            music.SetActive(true);
+            Engine.Run(0.02f);
+            Assert.Equal(onAtStart, source.isPlaying);
 
-        GameState.IsMusicOn = false;
-        controller.ToggleMusicSettings();
-        Assert.False(source.isPlaying);
-        GameState.IsMusicOn = true;
-        controller.ToggleMusicSettings();
-        Assert.True(source.isPlaying);
+            GameState.IsMusicOn = false;
+            controller.ToggleMusicSettings();
+            Assert.False(source.isPlaying);
+            GameState.IsMusicOn = true;
+            controller.ToggleMusicSettings();
+            Assert.True(source.isPlaying);
+        }
     }
 
     [Fact]
@@ -127,9 +132,11 @@ public class JobTests : SceneTest
         State();
         VRRaycastWalk walk = Tripod();
         EventTypeAction action = ActionEvent(walk);
+        EventTypeAction still = ActionEvent(walk, false);
         Animator animator = action.GetComponent<Animator>();
 
         action.enabled = true;
+        still.enabled = true;
         Engine.Run(0.02f);
         Assert.Equal(2, animator.GetInteger("act"));
         Assert.True(action.GetComponent<AudioSource>().isPlaying);
@@ -139,8 +146,8 @@ public class JobTests : SceneTest
         walk.transform.position = new Vector3(0, 0, 30);
         Engine.Run(2.1f);
         Assert.Equal(-1, animator.GetInteger("act"));
-        Assert.True(action.thisMarker.activeSelf);
-        Assert.False(action.enabled);
+        Assert.True(action.thisMarker.activeSelf && still.thisMarker.activeSelf);
+        Assert.False(action.enabled || still.enabled);
 
         action.enabled = true;
         Engine.Run(0.02f);
@@ -166,8 +173,16 @@ public class JobTests : SceneTest
         tutorial.targrtMarker.SetActive(false);
         tutorial.tripod = walk.gameObject;
         guide.SetActive(true);
+        GameObject sign = Root("sign", 0, 0, 5);
+        EventTypeTutorial still = sign.AddComponent<EventTypeTutorial>();
+        (still.enabled, still.isAnimPresent, still.tripod) = (false, false, walk.gameObject);
+        (still.textChange, still.newText, still.targrtMarker) = (tutorial.textChange, tutorial.newText, tutorial.targrtMarker);
+        still.thisMarker = Child(sign, "marker");
+        still.thisMarker.SetActive(false);
+        sign.SetActive(true);
 
         tutorial.enabled = true;
+        still.enabled = true;
         Engine.Run(0.02f);
         Assert.Equal(1, animator.GetInteger("wave"));
         Assert.Equal("Look at a marker\nto walk there\n", tutorial.textChange.text);
@@ -179,7 +194,8 @@ public class JobTests : SceneTest
         walk.transform.position = new Vector3(0, 0, 26);
         Engine.Run(2.1f);
         Assert.Equal(-1, animator.GetInteger("wave"));
-        Assert.False(tutorial.enabled);
+        Assert.True(still.thisMarker.activeSelf);
+        Assert.False(tutorial.enabled || still.enabled);
 
         tutorial.enabled = true;
         Engine.Run(0.02f);
@@ -403,6 +419,6 @@ public class JobTests : SceneTest
         RewardBasedVideoAd.Instance.OnAdFailedToLoad -= count;
         Assert.Equal(new[] { RewardedVideoEvent.FAILED }, heard);
         Assert.Equal(3, failures);
-        Assert.True(ads.IsTryingToShowRewardedVideo());
+        Assert.False(ads.IsTryingToShowRewardedVideo());
     }
 }

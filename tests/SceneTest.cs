@@ -67,13 +67,14 @@ public abstract class SceneTest
     protected static AudioSource Footsteps(VRRaycastWalk walk) => walk.transform.GetChild(1).GetComponent<AudioSource>();
 
     /// <summary>An EventTypeAction at z = 5 whose marker the look-select has hidden.</summary>
-    protected static EventTypeAction ActionEvent(VRRaycastWalk walk)
+    protected static EventTypeAction ActionEvent(VRRaycastWalk walk, bool isAnimPresent = true)
     {
         GameObject seal = Root("seal", 0, 0, 5);
-        seal.AddComponent<Animator>();
+        if (isAnimPresent) seal.AddComponent<Animator>();
         seal.AddComponent<AudioSource>();
         EventTypeAction action = seal.AddComponent<EventTypeAction>();
         action.enabled = false;
+        action.isAnimPresent = isAnimPresent;
         action.parameter = 2;
         action.animName = "act";
         action.duration = 3;
