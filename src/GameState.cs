@@ -57,7 +57,7 @@ public class GameState : MonoBehaviour {
             // Each change is written to PlayerPrefs at once, so it survives the next session.
             isSoundOn = value;
 
-            if ((isSoundOn))
+            if (isSoundOn)
             {
                 PlayerPrefs.SetInt("isSoundOn", 1);
             }
