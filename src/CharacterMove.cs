@@ -19,10 +19,10 @@ public class CharacterMove : MonoBehaviour
 
     void Start()
     {
-        Initiase();
+        Initialise();
     }
 
-    void Initiase()
+    void Initialise()
     {
         transform.position = WaypointsManager.Waypoints[StartIndex].position;
 
@@ -30,10 +30,10 @@ public class CharacterMove : MonoBehaviour
         follow.transform.position = Vector3.Lerp(WaypointsManager.Waypoints[StartIndex].position,
                                                  WaypointsManager.Waypoints[(StartIndex+1) % WaypointsManager.Waypoints.Count].position, 0.1f);
 
-        StartCoroutine(MoveRountine(StartIndex));
+        StartCoroutine(MoveRoutine(StartIndex));
     }
 
-    IEnumerator MoveRountine(int currentIndex)
+    IEnumerator MoveRoutine(int currentIndex)
     {
         int endIndex = currentIndex + 1;
 
@@ -72,7 +72,7 @@ public class CharacterMove : MonoBehaviour
 
         // Starts a new coroutine for the next segment instead of looping, so each segment ends and
         // hands over.
-        StartCoroutine(MoveRountine(nextIndex));
+        StartCoroutine(MoveRoutine(nextIndex));
     }
 
 }
