@@ -43,8 +43,7 @@ public class CollisionEventTrigger : MonoBehaviour {
     /// </summary>
     IEnumerator OnJourneyStart()
     {
-        WaitForSeconds newWait = new WaitForSeconds(duration);
-        yield return newWait;
+        yield return new WaitForSeconds(duration);
         
         santa.SetActive(false);
         this.gameObject.transform.GetChild(0).GetChild(0).GetComponent<Animator>().SetInteger("open", -1);

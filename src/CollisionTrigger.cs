@@ -51,8 +51,7 @@ public class CollisionTrigger : MonoBehaviour {
 
     IEnumerator OnJourneyStart()
     {
-        WaitForSeconds newWait = new WaitForSeconds(duration);
-        yield return newWait;
+        yield return new WaitForSeconds(duration);
         tripod.transform.SetParent(null);
 
         if (this.gameObject.GetComponent<AudioSource>() != null)
@@ -66,8 +65,7 @@ public class CollisionTrigger : MonoBehaviour {
     /// </summary>
     IEnumerator OnJourneyComplete()
     {
-        WaitForSeconds newWait = new WaitForSeconds(20);
-        yield return newWait;
+        yield return new WaitForSeconds(20);
         if (playerOutside)
         {
             this.gameObject.transform.parent.gameObject.GetComponent<Animator>().SetInteger(animName, -1);

@@ -30,8 +30,7 @@ public class EventTypeAction : MonoBehaviour {
     IEnumerator OnEventStart()
     {
         // Waits one frame so the Animator is ready before its parameter is set.
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
-        yield return wait;
+        yield return new WaitForEndOfFrame();
 
         if (isAnimPresent)
         {

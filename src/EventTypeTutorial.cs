@@ -35,8 +35,7 @@ public class EventTypeTutorial : MonoBehaviour
     
     IEnumerator OnEventStart()
     {
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
-        yield return wait;
+        yield return new WaitForEndOfFrame();
 
         if (isAnimPresent)
         {

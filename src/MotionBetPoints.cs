@@ -55,8 +55,7 @@ public class MotionBetPoints : MonoBehaviour
     {
         // Waits a frame so SetDestination has set destination and the parent before this reads
         // them.
-        WaitForEndOfFrame wait = new WaitForEndOfFrame();
-        yield return wait;
+        yield return new WaitForEndOfFrame();
 
         tripod.GetComponent<VRRaycastWalk>().MoveForward = false;
         tripod.GetComponent<VRRaycastWalk>().ChangeIcon();

@@ -33,8 +33,7 @@ public class MovementInCircle : MonoBehaviour
         //Ignoring height, rotate a more natural facing direction
         directionToCentre.y = 0;
 
-        var rotation = Quaternion.LookRotation(directionToCentre);
-        transform.rotation = rotation;
+        transform.rotation = Quaternion.LookRotation(directionToCentre);
     }
 
      private void OnDisable()
