@@ -141,76 +141,76 @@ void Walk(bool on)
 string Steps() => $"cursor shows {cursor.GetComponent<SpriteRenderer>().sprite.name}, footsteps playing {footsteps.isPlaying}, muted {footsteps.mute}";
 
 Engine.Run(0.1f);
-Console.WriteLine($"J2 settings: sound on {GameState.IsSoundOn}, music on {GameState.IsMusicOn}, distance_10 {GameState.distance_10}");
-Console.WriteLine($"J3 music playing: {musicSource.isPlaying}");
+Console.WriteLine($"settings: sound on {GameState.IsSoundOn}, music on {GameState.IsMusicOn}, distance_10 {GameState.distance_10}");
+Console.WriteLine($"music playing: {musicSource.isPlaying}");
 hints.TextPopup();
-Console.WriteLine($"J4 hint shown: {hints.textBox.text}");
+Console.WriteLine($"hint shown: {hints.textBox.text}");
 
 Walk(true);
 Engine.Run(1);
-Console.WriteLine($"J1 walked ahead for a second: tripod at {tripod.transform.position}, {Steps()}");
+Console.WriteLine($"walked ahead for a second: tripod at {tripod.transform.position}, {Steps()}");
 camera.eulerAngles = new Vector3(30, 0, 0);
 Engine.Run(0.02f);
-Console.WriteLine($"J1 looking down: tripod at {tripod.transform.position}, {Steps()}");
+Console.WriteLine($"looking down: tripod at {tripod.transform.position}, {Steps()}");
 camera.eulerAngles = Vector3.zero;
 Walk(false);
-Console.WriteLine($"J1 stopped: {Steps()}");
-Console.WriteLine($"J13 walker started at waypoint 2 {waypoints.Waypoints[2].position}: now at {walker.transform.position}");
+Console.WriteLine($"stopped: {Steps()}");
+Console.WriteLine($"walker started at waypoint 2 {waypoints.Waypoints[2].position}: now at {walker.transform.position}");
 
 checkpoints.transform.GetChild(1).GetComponent<CheckPoint>().enabled = true;
-Console.WriteLine($"J6 checkpoint reached: CheckPointIndex {PlayerPrefs.GetInt("CheckPointIndex")}");
+Console.WriteLine($"checkpoint reached: CheckPointIndex {PlayerPrefs.GetInt("CheckPointIndex")}");
 
 action.thisMarker.SetActive(false);
 action.enabled = true;
 tutorial.thisMarker.SetActive(false);
 tutorial.enabled = true;
 Engine.Run(0.1f);
-Console.WriteLine($"J7 seal selected: dive {sealAnimator.GetInteger("dive")}, sound playing {seal.GetComponent<AudioSource>().isPlaying}");
-Console.WriteLine($"J8 guide selected: text \"{hints.textBox.text.Replace("\n", " ")}\", next marker shown {tutorial.targrtMarker.activeSelf}");
+Console.WriteLine($"seal selected: dive {sealAnimator.GetInteger("dive")}, sound playing {seal.GetComponent<AudioSource>().isPlaying}");
+Console.WriteLine($"guide selected: text \"{hints.textBox.text.Replace("\n", " ")}\", next marker shown {tutorial.targrtMarker.activeSelf}");
 
 Walk(true);
 Engine.Run(7);
-Console.WriteLine($"J7 walked away: dive {sealAnimator.GetInteger("dive")}, marker shown {action.thisMarker.activeSelf}, event enabled {action.enabled}");
-Console.WriteLine($"J8 walked away: wave {guide.GetComponent<Animator>().GetInteger("wave")}, event enabled {tutorial.enabled}");
-Console.WriteLine($"J10 walked into the wheel: tripod at {tripod.transform.position} on {tripod.transform.parent.name}, turn {wheelAnimator.GetInteger("turn")}, sound playing {wheelGate.GetComponent<AudioSource>().isPlaying}");
+Console.WriteLine($"walked away: dive {sealAnimator.GetInteger("dive")}, marker shown {action.thisMarker.activeSelf}, event enabled {action.enabled}");
+Console.WriteLine($"walked away: wave {guide.GetComponent<Animator>().GetInteger("wave")}, event enabled {tutorial.enabled}");
+Console.WriteLine($"walked into the wheel: tripod at {tripod.transform.position} on {tripod.transform.parent.name}, turn {wheelAnimator.GetInteger("turn")}, sound playing {wheelGate.GetComponent<AudioSource>().isPlaying}");
 Walk(false);
 Engine.Run(3);
-Console.WriteLine($"J10 ride over: tripod parent {tripod.transform.parent?.name ?? "none"}, sound playing {wheelGate.GetComponent<AudioSource>().isPlaying}");
+Console.WriteLine($"ride over: tripod parent {tripod.transform.parent?.name ?? "none"}, sound playing {wheelGate.GetComponent<AudioSource>().isPlaying}");
 
 destinations[1].enabled = true;
 Engine.Run(0.1f);
-Console.WriteLine($"J9 destination 1 selected: tripod at {tripod.transform.position} on {tripod.transform.parent.name}, ride {sledgeAnimator.GetInteger("ride")}, look-select on {look.canRaycast}, cursor shown {cursor.activeSelf}");
+Console.WriteLine($"destination 1 selected: tripod at {tripod.transform.position} on {tripod.transform.parent.name}, ride {sledgeAnimator.GetInteger("ride")}, look-select on {look.canRaycast}, cursor shown {cursor.activeSelf}");
 Engine.Run(4);
-Console.WriteLine($"J9 arrived: tripod at {tripod.transform.position}, parent {tripod.transform.parent?.name ?? "none"}, look-select on {look.canRaycast}, cursor shown {cursor.activeSelf}");
+Console.WriteLine($"arrived: tripod at {tripod.transform.position}, parent {tripod.transform.parent?.name ?? "none"}, look-select on {look.canRaycast}, cursor shown {cursor.activeSelf}");
 Engine.Run(1.1f);
-Console.WriteLine($"J9 walked away: ride {sledgeAnimator.GetInteger("ride")}, destinations shown {ride.targrtMarker.activeSelf}");
+Console.WriteLine($"walked away: ride {sledgeAnimator.GetInteger("ride")}, destinations shown {ride.targrtMarker.activeSelf}");
 
 Walk(true);
 Engine.Run(2);
-Console.WriteLine($"J11 walked into the station: Santa shown {santa.activeSelf}, walking {walk.MoveForward}, tripod at {tripod.transform.position}, sleigh open {sleigh.GetInteger("open")}");
+Console.WriteLine($"walked into the station: Santa shown {santa.activeSelf}, walking {walk.MoveForward}, tripod at {tripod.transform.position}, sleigh open {sleigh.GetInteger("open")}");
 Engine.Run(5);
 Vector3 centre = new Vector3(0, 0, 200);
-Console.WriteLine($"J12 Santa flies at {santa.transform.position}, facing the centre {Vector3.Distance(santa.transform.rotation * Vector3.forward, (centre - santa.transform.position) * (1 / Vector3.Distance(centre, santa.transform.position))) < 0.001f}");
+Console.WriteLine($"Santa flies at {santa.transform.position}, facing the centre {Vector3.Distance(santa.transform.rotation * Vector3.forward, (centre - santa.transform.position) * (1 / Vector3.Distance(centre, santa.transform.position))) < 0.001f}");
 Engine.Run(5.5f);
-Console.WriteLine($"J11 journey over: Santa shown {santa.activeSelf}, back at {santa.transform.position}, sleigh open {sleigh.GetInteger("open")}");
+Console.WriteLine($"journey over: Santa shown {santa.activeSelf}, back at {santa.transform.position}, sleigh open {sleigh.GetInteger("open")}");
 
 Vector3 eye = tripod.transform.position;
 bool Sees(int i) => Physics.Raycast(eye, markers.transform.GetChild(i).position - eye, out RaycastHit hit) && hit.transform == markers.transform.GetChild(i);
-Console.WriteLine($"J5 look ray from {eye} meets the marker by the station {Sees(0)}, the marker at the start {Sees(1)}");
+Console.WriteLine($"look ray from {eye} meets the marker by the station {Sees(0)}, the marker at the start {Sees(1)}");
 
 Engine.Run(3);
-Console.WriteLine($"J10 twenty seconds after leaving the wheel: turn {wheelAnimator.GetInteger("turn")}");
-Console.WriteLine($"J13 walker now at {walker.transform.position}");
+Console.WriteLine($"twenty seconds after leaving the wheel: turn {wheelAnimator.GetInteger("turn")}");
+Console.WriteLine($"walker now at {walker.transform.position}");
 
 GameState.IsMusicOn = false;
 sound.ToggleMusicSettings();
-Console.WriteLine($"J3 music off: playing {musicSource.isPlaying}");
+Console.WriteLine($"music off: playing {musicSource.isPlaying}");
 GameState.IsMusicOn = true;
 sound.ToggleMusicSettings();
-Console.WriteLine($"J3 music on: playing {musicSource.isPlaying}; J2 saved isMusicOn {PlayerPrefs.GetInt("isMusicOn")}");
+Console.WriteLine($"music on: playing {musicSource.isPlaying}; saved isMusicOn {PlayerPrefs.GetInt("isMusicOn")}");
 
-Console.WriteLine("J14 banner buttons: hide, then show");
+Console.WriteLine("banner buttons: hide, then show");
 adsManager.HideBanner();
 adsManager.ShowBanner();
-adsManager.ShowInterstitial(e => Console.WriteLine("J15 interstitial callback: " + e));
-adsManager.ShowRewardedVideo(e => Console.WriteLine("J16 rewarded video callback: " + e));
+adsManager.ShowInterstitial(e => Console.WriteLine("interstitial callback: " + e));
+adsManager.ShowRewardedVideo(e => Console.WriteLine("rewarded video callback: " + e));

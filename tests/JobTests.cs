@@ -7,7 +7,7 @@ using Xunit;
 public class JobTests : SceneTest
 {
     [Fact]
-    public void J01_walk_follows_the_look_and_mutes_footsteps_when_a_step_is_cut()
+    public void Walk_follows_the_look_and_mutes_footsteps_when_a_step_is_cut()
     {
         State();
         VRRaycastWalk walk = Tripod();
@@ -39,7 +39,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J02_settings_default_on_and_survive_a_restart()
+    public void Settings_default_on_and_survive_a_restart()
     {
         State();
         Assert.True(GameState.IsSoundOn && GameState.IsMusicOn);
@@ -53,7 +53,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J03_music_plays_at_start_and_the_toggle_pauses_and_resumes_it()
+    public void Music_plays_at_start_and_the_toggle_pauses_and_resumes_it()
     {
         foreach (bool onAtStart in new[] { true, false })
         {
@@ -77,7 +77,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J04_hints_show_at_random_again_and_again()
+    public void Hints_show_at_random_again_and_again()
     {
         GameObject board = Root("hints");
         HintTextDisplay hints = board.AddComponent<HintTextDisplay>();
@@ -93,7 +93,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J05_only_markers_near_the_tripod_meet_the_look_ray()
+    public void Only_markers_near_the_tripod_meet_the_look_ray()
     {
         VRRaycastWalk walk = Tripod();
         GameObject markers = Root("markers");
@@ -109,7 +109,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J06_the_latest_enabled_checkpoint_is_saved()
+    public void The_latest_enabled_checkpoint_is_saved()
     {
         GameObject route = Root("checkpoints");
         List<CheckPoint> points = new List<CheckPoint>();
@@ -127,7 +127,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J07_an_action_event_plays_and_resets_once_the_tripod_is_away()
+    public void An_action_event_plays_and_resets_once_the_tripod_is_away()
     {
         State();
         VRRaycastWalk walk = Tripod();
@@ -155,7 +155,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J08_a_tutorial_event_shows_its_lines_once_then_a_greeting()
+    public void A_tutorial_event_shows_its_lines_once_then_a_greeting()
     {
         State();
         VRRaycastWalk walk = Tripod();
@@ -203,7 +203,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J09_a_ride_carries_the_tripod_to_the_chosen_destination()
+    public void A_ride_carries_the_tripod_to_the_chosen_destination()
     {
         State();
         VRRaycastWalk walk = Tripod();
@@ -262,7 +262,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J10_walking_into_a_trigger_ride_carries_the_tripod_and_resets_after_it_leaves()
+    public void Walking_into_a_trigger_ride_carries_the_tripod_and_resets_after_it_leaves()
     {
         State();
         VRRaycastWalk walk = Tripod();
@@ -292,7 +292,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J11_santas_trigger_starts_the_journey_and_ends_it_after_duration()
+    public void Santas_trigger_starts_the_journey_and_ends_it_after_duration()
     {
         State();
         VRRaycastWalk walk = Tripod();
@@ -324,7 +324,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J12_santa_flies_an_ellipse_facing_its_centre_and_returns_when_disabled()
+    public void Santa_flies_an_ellipse_facing_its_centre_and_returns_when_disabled()
     {
         GameObject santa = Root("santa", 100, 30);
         santa.AddComponent<MovementInCircle>();
@@ -342,7 +342,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J13_a_walker_goes_on_round_its_route_from_its_start_index()
+    public void A_walker_goes_on_round_its_route_from_its_start_index()
     {
         GameObject route = Root("route");
         WaypointsManager waypoints = route.AddComponent<WaypointsManager>();
@@ -370,7 +370,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J14_a_banner_is_shown_when_it_loads_and_obeys_the_buttons()
+    public void A_banner_is_shown_when_it_loads_and_obeys_the_buttons()
     {
         GoogleMobileAdsManager ads = AdsManager();
         ads.HideBanner();
@@ -386,7 +386,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J15_an_interstitial_is_shown_when_it_loads_or_reported_failed()
+    public void An_interstitial_is_shown_when_it_loads_or_reported_failed()
     {
         GoogleMobileAdsManager ads = AdsManager();
         List<InterstitialEvent> heard = new List<InterstitialEvent>();
@@ -401,7 +401,7 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void J16_a_rewarded_video_rewards_or_fails_after_its_load_attempts()
+    public void A_rewarded_video_rewards_or_fails_after_its_load_attempts()
     {
         GoogleMobileAdsManager ads = AdsManager();
         ads.loadAttempts = 3;
