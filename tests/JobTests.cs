@@ -159,27 +159,9 @@ public class JobTests : SceneTest
     {
         State();
         VRRaycastWalk walk = Tripod();
-        GameObject guide = Root("guide", 0, 0, 5);
-        Animator animator = guide.AddComponent<Animator>();
-        EventTypeTutorial tutorial = guide.AddComponent<EventTypeTutorial>();
-        tutorial.enabled = false;
-        tutorial.animName = "wave";
-        tutorial.parameter = 1;
-        tutorial.duration = 2;
-        tutorial.textChange = Child(guide, "text").AddComponent<TextMesh>();
-        tutorial.newText = new[] { "Look at a marker", "to walk there" };
-        tutorial.thisMarker = Child(guide, "marker");
-        tutorial.targrtMarker = Child(guide, "next marker");
-        tutorial.targrtMarker.SetActive(false);
-        tutorial.tripod = walk.gameObject;
-        guide.SetActive(true);
-        GameObject sign = Root("sign", 0, 0, 5);
-        EventTypeTutorial still = sign.AddComponent<EventTypeTutorial>();
-        (still.enabled, still.isAnimPresent, still.tripod) = (false, false, walk.gameObject);
-        (still.textChange, still.newText, still.targrtMarker) = (tutorial.textChange, tutorial.newText, tutorial.targrtMarker);
-        still.thisMarker = Child(sign, "marker");
-        still.thisMarker.SetActive(false);
-        sign.SetActive(true);
+        EventTypeTutorial tutorial = TutorialEvent(walk);
+        EventTypeTutorial still = TutorialEvent(walk, false);
+        Animator animator = tutorial.GetComponent<Animator>();
 
         tutorial.enabled = true;
         still.enabled = true;

@@ -85,6 +85,28 @@ public abstract class SceneTest
         return action;
     }
 
+    /// <summary>An EventTypeTutorial at z = 5 whose marker the look-select has hidden, with its next marker hidden.</summary>
+    protected static EventTypeTutorial TutorialEvent(VRRaycastWalk walk, bool isAnimPresent = true)
+    {
+        GameObject guide = Root("guide", 0, 0, 5);
+        if (isAnimPresent) guide.AddComponent<Animator>();
+        EventTypeTutorial tutorial = guide.AddComponent<EventTypeTutorial>();
+        tutorial.enabled = false;
+        tutorial.isAnimPresent = isAnimPresent;
+        tutorial.animName = "wave";
+        tutorial.parameter = 1;
+        tutorial.duration = 2;
+        tutorial.textChange = Child(guide, "text").AddComponent<TextMesh>();
+        tutorial.newText = new[] { "Look at a marker", "to walk there" };
+        tutorial.thisMarker = Child(guide, "marker");
+        tutorial.thisMarker.SetActive(false);
+        tutorial.targrtMarker = Child(guide, "next marker");
+        tutorial.targrtMarker.SetActive(false);
+        tutorial.tripod = walk.gameObject;
+        guide.SetActive(true);
+        return tutorial;
+    }
+
     protected static void At(Vector3 expected, Transform t) =>
         Assert.True(Vector3.Distance(expected, t.position) < 0.01f, t.name + " at " + t.position + ", not " + expected);
 
